@@ -1089,7 +1089,7 @@ namespace SELDELIA
             ShowAwait(Key("message.loading"));
             isReInit = true;
             string msg = serialNum.Text;
-            string dsnHex = UDPUtil.date20sln(msg, 4);
+            string dsnHex = UDPUtil.date20sln(msg, 3);
             string s = "FFFFFFFF04000AFF170017A200" + dsnHex;
             byte[] buf = UDPUtil.Crc16Msg(UDPUtil.getHexBytes(s));
             string hex = UDPUtil.getBufHexStr(buf);
@@ -1482,7 +1482,22 @@ namespace SELDELIA
         /// </summary>
         private void open_Click(object sender, RoutedEventArgs e)
         {
-
+            OpenFileDialog of = new OpenFileDialog
+            {
+                DefaultExt = "dll",
+                Filter = "DB Files (*.dll)|*.dll|All files (*.*)|*.*",
+                FilterIndex = 1
+            };
+            if (of.ShowDialog() == true)
+            {
+                DbSqlite.DeleteDatabase("data.dll");
+                System.IO.File.Copy(of.FileName, Environment.CurrentDirectory + "/data.dll");
+                DBService.initTables(false);
+                DBService.getAlarms(curAntId, AlarmStatusList);
+                DBService.getTags(curAntId, AntennaList);
+                geParamList_Click(null, null);
+                getLogList_Click(null, null);
+            }
         }
         /// <summary>
         /// 导出
@@ -1692,7 +1707,7 @@ namespace SELDELIA
         {
             Button mb = (Button)sender;
             string id = mb.Tag.ToString();
-            models.AntParam temp = SELDELIA.Util.DBService.getParamDic(id);
+            models.AntParam temp = SELDELIA.Util.DBService.getParamDic(id, curAntId);
 
             ParamDic antWindow = new ParamDic(true, false, temp.ParamId, temp.ParamName, temp.RwType, temp.GetOID, temp.SetOID, temp.ParamType, temp.GetRule, temp.SetRule,temp.CTime);
 

@@ -217,7 +217,7 @@ namespace SELDELIA
         /// </summary>
         /// <param name="str"></param>
         /// <returns></returns>
-        public static string del0(string str, int x)
+        public static string del0(string str, int x = 1)
         {
 
             // 用循环替代，并且匹配下一位不为空的字符
@@ -321,23 +321,9 @@ namespace SELDELIA
         public static string timestosl(string sltime)
         {
 
-            string stime4 = "";
-            // Takes the first two hex bytes and puts the second before the first. "2C01" becomes
-            // "012C", which is 300. When the first byte is "00", only the second byte is used, so
-            // "003C" gives 60. When only its first digit is 0, a single digit follows, so "0501"
-            // becomes "015", which is 21.
-            if (sltime.Substring(0, 2).Equals("00"))
-            {
-                stime4 = sltime.Substring(2, 2);
-            }
-            else if (sltime.Substring(0, 1).Equals("0"))
-            {
-                stime4 = sltime.Substring(2, 2) + sltime.Substring(1, 1);
-            }
-            else
-            {
-                stime4 = sltime.Substring(2, 2) + sltime.Substring(0, 2);
-            }
+            // Takes the first two hex bytes and puts the second before the first: "2C01" becomes
+            // "012C", which is 300, and "0501" becomes "0105", which is 261.
+            string stime4 = sltime.Substring(2, 2) + sltime.Substring(0, 2);
             string td = int.Parse(stime4, NumberStyles.HexNumber).ToString();
             return td ?? "";
 

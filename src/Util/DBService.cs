@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data.SQLite;
 using System.Net;
 using SELDELIA.models;
 
@@ -510,6 +511,18 @@ namespace SELDELIA.Util
 
         internal static void saveHistory(string curAntId, ObservableCollection<AlarmHistory> historyList)
         {
+            //清空历史告警列表
+            DbSqlite.ExecuteNonQuery("delete from ALARM_HISTORY where SERIANUM=@seriaNum", new SQLiteParameter("@seriaNum", curAntId));
+
+            //历史告警列表入库
+            foreach (AlarmHistory history in historyList)
+            {
+                DbSqlite.ExecuteNonQuery(
+                         "insert into ALARM_HISTORY(TAG_NUM, ALARM_MIB, STATUS, ALARM_CTIME, SERIANUM) values(@tagNum, @alarmMib, @status, @alarmTime, @seriaNum)",
+                         new SQLiteParameter("@tagNum", history.TagNum), new SQLiteParameter("@alarmMib", history.AlarmMib), new SQLiteParameter("@status", history.AlarmStatus),
+                         new SQLiteParameter("@alarmTime", history.AlarmTime), new SQLiteParameter("@seriaNum", curAntId)
+                         );
+            }
             updateAntInfo(curAntId, "HISTORY_TIME", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
         }
         #endregion

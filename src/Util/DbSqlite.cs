@@ -27,16 +27,17 @@ namespace SELDELIA.Util
             }
         }
 
-        public static void ExecuteNonQuery(string sql)
+        public static void ExecuteNonQuery(string sql, params SQLiteParameter[] parameters)
         {
             try
             {
-                Open(connection);
+                Open(connection = connection ?? CreateDatabaseConnection());
                 using (SQLiteTransaction transaction = connection.BeginTransaction())
                 {
                     using (SQLiteCommand dbcmd = connection.CreateCommand())
                     {
                         dbcmd.CommandText = sql;
+                        dbcmd.Parameters.AddRange(parameters);
                         //创建一个命令对象
                         dbcmd.ExecuteNonQuery();
                     }
@@ -54,7 +55,7 @@ namespace SELDELIA.Util
             ArrayList arrayList = new ArrayList();
             try
             {
-                Open(connection);
+                Open(connection = connection ?? CreateDatabaseConnection());
                 using (SQLiteTransaction transaction = connection.BeginTransaction())
                 {
                     using (SQLiteCommand dbcmd = connection.CreateCommand())
