@@ -33,11 +33,7 @@ namespace SELDELIA
         /// </summary>
         public static XmlNode ExchangeNodeElement(XmlElement root)
         {
-            foreach (XmlNode node in root.ChildNodes)
-            {
-                if (node.NodeType == XmlNodeType.Element) return node;
-            }
-            return null;
+            return root.SelectSingleNode("*");
         }
 
         /// <summary>
