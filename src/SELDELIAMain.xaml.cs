@@ -969,7 +969,7 @@ namespace SELDELIA
         /// </summary>
         private void exportstatusBtn_Click(object sender, RoutedEventArgs e)
         {
-            Util.ExportDataUtil.ExportDataGridSaveAs(true, AntennaStatusGrid, new string[] { "index", "tagid", "taginfo", "tagtime" });
+            Util.ExportDataUtil.ExportDataGridSaveAs(true, AntennaStatusGrid, new string[] { "index", "tagid", "taginfo", "tagtime", "tagstatus" });
         }
         #endregion
 

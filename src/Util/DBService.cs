@@ -82,7 +82,7 @@ namespace SELDELIA.Util
             if (int.Parse(o[0].ToString()) == 0)
             {
                 DbSqlite.ExecuteNonQuery(
-                    "CREATE TABLE ALARM_INFO (ALARMID INTEGER PRIMARY KEY autoincrement, ALARM_MIB TEXT, STATUS INTEGER, ALARM_CTIME TEXT, SERIANUM TEXT);"
+                    "CREATE TABLE ALARM_INFO (ALARMID INTEGER PRIMARY KEY autoincrement, ALARM_MIB TEXT, STATUS TEXT, ALARM_CTIME TEXT, SERIANUM TEXT);"
                     );
             }
 

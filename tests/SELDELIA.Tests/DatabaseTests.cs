@@ -101,10 +101,12 @@ namespace SELDELIA.Tests
             Assert.All(alarms, a => Assert.Equal("Normal", a.AlarmStatus));
 
             alarms.RemoveAt(0);
+            alarms[1].AlarmStatus = "Alarm";
             DBService.saveAlarm("SN1", alarms);
             DBService.getAlarms("SN1", alarms);
             Assert.Equal(new[] { "Tag detection alert", "Tag malfunction alarm" }, alarms.Select(a => a.AlarmMib));
             Assert.Equal(new[] { "1", "2" }, alarms.Select(a => a.AlarmId));
+            Assert.Equal(new[] { "Normal", "Alarm" }, alarms.Select(a => a.AlarmStatus));
         }
 
         [Fact]
