@@ -19,8 +19,9 @@ namespace SELDELIA.Util
             return new SQLiteConnection("DataSource = " + strDb);
         }
 
-        private static void Open(SQLiteConnection connection)
+        private static void Open()
         {
+            connection = connection ?? CreateDatabaseConnection();
             if (connection.State != ConnectionState.Open)
             {
                 connection.Open();
@@ -31,7 +32,7 @@ namespace SELDELIA.Util
         {
             try
             {
-                Open(connection = connection ?? CreateDatabaseConnection());
+                Open();
                 using (SQLiteTransaction transaction = connection.BeginTransaction())
                 {
                     using (SQLiteCommand dbcmd = connection.CreateCommand())
@@ -55,7 +56,7 @@ namespace SELDELIA.Util
             ArrayList arrayList = new ArrayList();
             try
             {
-                Open(connection = connection ?? CreateDatabaseConnection());
+                Open();
                 using (SQLiteTransaction transaction = connection.BeginTransaction())
                 {
                     using (SQLiteCommand dbcmd = connection.CreateCommand())
