@@ -66,10 +66,10 @@ namespace SELDELIA
                 sb.Append(CharAt(HEX, (b & 0xF0) >> 4)).Append(
                         CharAt(HEX, (b & 0x0F)));
             }
-            // The replacements work on the finished text: every "5E5D" becomes "5E" and every
-            // "5E7D" becomes "7E", so the returned string can be shorter than twice the byte
-            // count.
-            return sb.ToString().Replace("5E5D", "5E").Replace("5E7D", "7E");
+            // The replacements work on whole bytes of the finished text: every byte pair 5E 5D
+            // becomes 5E and every 5E 7D becomes 7E, so the returned string can be shorter than
+            // twice the byte count.
+            return Regex.Replace(sb.ToString(), "\\G((?:..)*?)5E([57])D", "$1$2E");
         }
         /// <summary>
         /// Hex格式的string转byte
@@ -454,7 +454,8 @@ namespace SELDELIA
                 string insb = str2HexStr(AntennaInfor);      //插入用户自定义值
                 // Left-pads the hex-encoded text with zeros to 40 characters, with no length
                 // prefix: "ANT" gives 34 zeros followed by "414E54".
-                for (int i = 1; i < 40 - insb.Length; i++)
+                sb = "";
+                for (int i = 0; i < 40 - insb.Length; i++)
                 {
                     sb = sb + "0";
                 }

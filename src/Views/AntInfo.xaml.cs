@@ -115,19 +115,19 @@ namespace SELDELIA.Views
             // these characters as hex digits.
             string len1 = tagId.Text;
             int len2 = 24 - len1.Length;
-            string header1 = "0";
-            for (int i = 1; i < len2; i++)
+            string header1 = "";
+            for (int i = 0; i < len2; i++)
             {
                 header1 = header1 + "0";
             }
 
             string data = header1 + len1;
 
-            string header2 = "0";
+            string header2 = "";
             // The info text is hex-encoded and padded to 40 characters. With the 20-character
             // header this gives 84 hex characters, which is 42 bytes and a 46-byte frame.
             string chIdentify = str2HexStr(tagInfo.Text);
-            for (int i = 1; i < 40 - chIdentify.Length; i++)
+            for (int i = 0; i < 40 - chIdentify.Length; i++)
             {
                 header2 = header2 + "0";
             }

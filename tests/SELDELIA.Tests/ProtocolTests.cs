@@ -14,6 +14,13 @@ namespace SELDELIA.Tests
         }
 
         [Fact]
+        public void EscapedBytesAreRestoredOnlyOnByteBoundaries()
+        {
+            Assert.Equal("7E5E7E01", UDPUtil.getBufHexStr(new byte[] { 0x7E, 0x5E, 0x5D, 0x5E, 0x7D, 0x01 }));
+            Assert.Equal("15E5D0A5E7D0", UDPUtil.getBufHexStr(new byte[] { 0x15, 0xE5, 0xD0, 0xA5, 0xE7, 0xD0 }));
+        }
+
+        [Fact]
         public void SetCommandsCarryTheirValueLowByteFirst()
         {
             Assert.StartsWith("7EFFFFFFFF020003FF0400FA000000", UDPUtil.retopower(25));
@@ -59,6 +66,7 @@ namespace SELDELIA.Tests
             string value = UDPUtil.date20sln("SN0001", 3);
             Assert.Equal(40, value.Length);
             Assert.Equal("SN0001", UDPUtil.del0(value));
+            Assert.Equal(40, UDPUtil.date20sln("SN0123456789ABCDEFGH", 3).Length);
         }
 
         [Fact]
