@@ -212,7 +212,9 @@ namespace SELDELIA
                         }
                         isSending = true;
                         i = 0;
-                        this.SendMessageByUnicast(sendQueue.Dequeue(), curIpAddress,curIpPort);
+                        string message;
+                        lock (sendQueue) message = sendQueue.Count > 0 ? sendQueue.Dequeue() : null;
+                        if (message != null) _ = this.SendMessageByUnicast(message, curIpAddress,curIpPort);
                     }
 
                 }
@@ -228,7 +230,7 @@ namespace SELDELIA
         /// </summary>
         /// <param name="message"></param>
         /// <param name="destHost"></param>
-        public async void SendMessageByUnicast(string message, string destHost, int destPort)
+        public async Task SendMessageByUnicast(string message, string destHost, int destPort)
         {
 
             if (string.IsNullOrEmpty(message))
@@ -278,7 +280,7 @@ namespace SELDELIA
         public void SendMsg(object obj)
         {
             string message = (string)obj;
-            sendQueue.Enqueue(message);
+            lock (sendQueue) sendQueue.Enqueue(message);
         }
 
 
@@ -775,7 +777,7 @@ namespace SELDELIA
                     if (isConnectChecking)
                     {
                         isConnectChecking = false;
-                        sendQueue.Clear();
+                        lock (sendQueue) sendQueue.Clear();
                         CloseUdpCliend();
                         msgId = 0;
                         isSending = false;
@@ -921,7 +923,7 @@ namespace SELDELIA
         private void connectCloseBtn_Click(object sender, RoutedEventArgs e)
         {
             changeConnectBtn(true);
-            sendQueue.Clear();
+            lock (sendQueue) sendQueue.Clear();
             CloseUdpCliend();
             msgId = 0;
             isSending = false;
@@ -1488,7 +1490,7 @@ namespace SELDELIA
                 Filter = "DB Files (*.dll)|*.dll|All files (*.*)|*.*",
                 FilterIndex = 1
             };
-            if (of.ShowDialog() == true)
+            if (of.ShowDialog() == true && !string.Equals(System.IO.Path.GetFullPath(of.FileName), System.IO.Path.GetFullPath(Environment.CurrentDirectory + "/data.dll"), StringComparison.OrdinalIgnoreCase))
             {
                 DbSqlite.DeleteDatabase("data.dll");
                 System.IO.File.Copy(of.FileName, Environment.CurrentDirectory + "/data.dll");
@@ -1512,7 +1514,7 @@ namespace SELDELIA
             };
             if (sf.ShowDialog() == true)
             {
-                System.IO.File.Copy(Environment.CurrentDirectory + "/data.dll", sf.FileName);
+                System.IO.File.Copy(Environment.CurrentDirectory + "/data.dll", sf.FileName, true);
             }
         }
 
@@ -1773,7 +1775,7 @@ namespace SELDELIA
 
         }
 
-        private void customParamSet(object sender, EventArgs e)
+        private async void customParamSet(object sender, EventArgs e)
         {
             ShowAwait(Key("message.loading"));
 
@@ -1788,10 +1790,10 @@ namespace SELDELIA
 
             isCustomSend = true;
             SendMsg(hex);
-            Thread.Sleep(2000);
+            await Task.Delay(2000);
             CloseAwait();
         }
-        private void customParamGet(object sender, EventArgs e)
+        private async void customParamGet(object sender, EventArgs e)
         {
             ShowAwait(Key("message.loading"));
             customTextBox = sender as MetroTextBox;
@@ -1804,7 +1806,7 @@ namespace SELDELIA
 
             isCustomSend = true;
             SendMsg(hex);
-            Thread.Sleep(2000);
+            await Task.Delay(2000);
             CloseAwait();
         }
 
@@ -1898,7 +1900,7 @@ namespace SELDELIA
             {
                 string valueHex = UDPUtil.str2HexStr(value);
                 string v16 = valueHex;
-                for (int i = 1; i < valueLen * 2 - valueHex.Length; i++)
+                for (int i = 0; i < valueLen * 2 - valueHex.Length; i++)
                 {
                     v16 = "0" + v16;
                 }
