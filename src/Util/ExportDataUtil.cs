@@ -54,7 +54,6 @@ namespace SELDELIA.Util
                     {
                         using (StreamWriter writer = new StreamWriter(stream, Encoding.Unicode))
                         {
-                            exportData = exportData.Replace(",", "\t");
                             writer.Write(exportData);
                             writer.Close();
                         }
@@ -62,9 +61,9 @@ namespace SELDELIA.Util
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                System.Windows.MessageBox.Show(ex.Message, UDPUtil.Key("fail"));
             }
         }
 
@@ -97,7 +96,7 @@ namespace SELDELIA.Util
                 }
 
                 // Write Column Headers
-                dataToExport.Append(string.Join(",", headerList.ToArray())).Append("\r\n");
+                dataToExport.Append(string.Join("\t", headerList.ToArray())).Append("\r\n");
 
                 // Write each Record
                 foreach (object gridRecord in gridRecords)
@@ -118,13 +117,13 @@ namespace SELDELIA.Util
                         }
                     }
 
-                    dataToExport.Append(string.Join(",", dataRowList.ToArray())).Append("\r\n");
+                    dataToExport.Append(string.Join("\t", dataRowList.ToArray())).Append("\r\n");
                 }
                 return dataToExport.ToString();
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                return "";
+                throw;
             }
         }
 
