@@ -120,7 +120,7 @@ namespace SELDELIA
 
         }
 
-        public void CloseUdpCliend()
+        public void CloseUdpClient()
         {
             if (udpClient == null) return;
             try
@@ -347,7 +347,7 @@ namespace SELDELIA
                         {
                             isReInit = false;
                             SELDELIA.Util.DBService.updateAntInfo(curAntId, "SERIANUM", serialNum.Text);
-                            setAllBtnDisable(false);
+                            setAllBtnEnabled(false);
 
                             new Thread(connectCheck) { IsBackground = true }.Start();
                         }
@@ -523,18 +523,18 @@ namespace SELDELIA
                                 this.curAntId = SELDELIA.Util.DBService.saveAntInfo(curAntId, curIpAddress, curIpPort + "", this.serialNum.Text, pollStatus.IsChecked + "").AntId;
                                 SELDELIA.Util.DBService.getAlarms(curAntId, AlarmStatusList);
                                 SELDELIA.Util.DBService.getTags(curAntId, AntennaList);
-                                geParamList_Click(null, null);
+                                getParamList_Click(null, null);
                                 getLogList_Click(null, null);
                                 SELDELIA.Util.DBService.recordLog(curAntId, Key("connect"), Key("connectsuccess"), Key("success"));
                                 if (pollStatus.IsChecked == true)
                                 {
-                                    setAllBtnDisable(false);
+                                    setAllBtnEnabled(false);
                                     CloseAwait();
                                     MessageBox.Show(Key("pollrunnotice"));
                                 }
                                 else
                                 {
-                                    setAllBtnDisable(true);
+                                    setAllBtnEnabled(true);
                                     initData();
                                 }
                             }
@@ -556,12 +556,12 @@ namespace SELDELIA
                                 AlarmIconGrid.Visibility = System.Windows.Visibility.Visible;
                                 if (testStatus.IsChecked == true)
                                 {
-                                    setAllBtnDisable(false);
+                                    setAllBtnEnabled(false);
                                     CloseAwait();
                                 }
                                 else
                                 {
-                                    setAllBtnDisable(true);
+                                    setAllBtnEnabled(true);
                                     initData();
                                 }
                             }
@@ -650,13 +650,12 @@ namespace SELDELIA
                             Thread.Sleep(3000);
                             while (isCycleTask)
                             {
-                                long ticks1;
                                 //获取当前时间
-                                DateTime dt1 = DateTime.Now;
-                                dt1 = dt1.ToUniversalTime();
-                                ticks1 = (dt1.Ticks - new DateTime(1970, 1, 1).Ticks) / 10000;
+                                DateTime now = DateTime.Now;
+                                now = now.ToUniversalTime();
+                                long nowTicks = (now.Ticks - new DateTime(1970, 1, 1).Ticks) / 10000;
 
-                                long diff = ticks1 - ticks;
+                                long diff = nowTicks - ticks;
                                 if (diff > DBService.getCycleNum()* 3000)
                                 {
                                     SendMsg("7effffffff02000aff040000000000b5c17e");
@@ -714,14 +713,14 @@ namespace SELDELIA
                             Application.Current.Dispatcher.Invoke(() =>
                             {
                                 MessageBox.Show(Key("trayagain"));
-                                CloseUdpCliend();
+                                CloseUdpClient();
                             });
                         });
 
                     }
                     else
                     {
-                        CloseUdpCliend();
+                        CloseUdpClient();
                     }
                 }
             }
@@ -738,22 +737,22 @@ namespace SELDELIA
         /// <summary>
         /// 设置参数设置按钮的状态
         /// </summary>
-        /// <param name="val"></param>
-        private void setAllBtnDisable(bool val)
+        /// <param name="enabled"></param>
+        private void setAllBtnEnabled(bool enabled)
         {
-            modelName.IsEnabled = val;
-            serialNum.IsEnabled = val;
-            version.IsEnabled = queryBtn.IsEnabled = val;
-            dateTime.IsEnabled = val;
-            systemTime.IsEnabled = val;
-            alertmnum.IsEnabled = val;
-            frequency.IsEnabled = val;
-            power.IsEnabled = val;
-            testStatus.IsEnabled = val;
-            alarmCycle.IsEnabled = val;
+            modelName.IsEnabled = enabled;
+            serialNum.IsEnabled = enabled;
+            version.IsEnabled = queryBtn.IsEnabled = enabled;
+            dateTime.IsEnabled = enabled;
+            systemTime.IsEnabled = enabled;
+            alertmnum.IsEnabled = enabled;
+            frequency.IsEnabled = enabled;
+            power.IsEnabled = enabled;
+            testStatus.IsEnabled = enabled;
+            alarmCycle.IsEnabled = enabled;
 
-            contentTab.IsEnabled = val;
-            pollCycle.IsEnabled = val;
+            contentTab.IsEnabled = enabled;
+            pollCycle.IsEnabled = enabled;
         }
 
         /// <summary>
@@ -778,7 +777,7 @@ namespace SELDELIA
                     {
                         isConnectChecking = false;
                         lock (sendQueue) sendQueue.Clear();
-                        CloseUdpCliend();
+                        CloseUdpClient();
                         msgId = 0;
                         isSending = false;
                         address.IsEnabled = true;
@@ -880,10 +879,10 @@ namespace SELDELIA
             loadingPane.Visibility = Visibility.Collapsed;
         }
 
-        private void changeConnectBtn(bool s)
+        private void changeConnectBtn(bool show)
         {
-            connectBtn.Visibility = s ? Visibility.Visible : Visibility.Collapsed;
-            connectCloseBtn.Visibility = s ? Visibility.Collapsed : Visibility.Visible;
+            connectBtn.Visibility = show ? Visibility.Visible : Visibility.Collapsed;
+            connectCloseBtn.Visibility = show ? Visibility.Collapsed : Visibility.Visible;
         }
 
         #region 点击菜单事件
@@ -924,7 +923,7 @@ namespace SELDELIA
         {
             changeConnectBtn(true);
             lock (sendQueue) sendQueue.Clear();
-            CloseUdpCliend();
+            CloseUdpClient();
             msgId = 0;
             isSending = false;
             address.IsEnabled = true;
@@ -933,7 +932,7 @@ namespace SELDELIA
             UDPMsgList.Clear();
             AlarmIconGrid.Visibility = System.Windows.Visibility.Collapsed;
             SELDELIA.Util.DBService.recordLog(curAntId, Key("connectclose"), Key("connectclosesuccess"), Key("success"));
-            setAllBtnDisable(false);
+            setAllBtnEnabled(false);
             pollStatus.IsEnabled = false;
             testStatus.IsEnabled = false;
             MessageBox.Show(Key("connectclosesuccess"), Key("notice"));
@@ -955,7 +954,7 @@ namespace SELDELIA
 
         #region 标签状态
 
-        private void antStautsBtn_Click(object sender, RoutedEventArgs e)
+        private void antStatusBtn_Click(object sender, RoutedEventArgs e)
         {
            
             ShowAwait(Key("message.loading"));
@@ -1497,7 +1496,7 @@ namespace SELDELIA
                 DBService.initTables(false);
                 DBService.getAlarms(curAntId, AlarmStatusList);
                 DBService.getTags(curAntId, AntennaList);
-                geParamList_Click(null, null);
+                getParamList_Click(null, null);
                 getLogList_Click(null, null);
             }
         }
@@ -1629,7 +1628,7 @@ namespace SELDELIA
             if (res == MessageBoxResult.Yes)
             {
                 SELDELIA.Util.DBService.recordLog(curAntId, Key("exit"), Key("exitsuccess"), Key("success"));
-                CloseUdpCliend();
+                CloseUdpClient();
                 Close();
             }
         }
@@ -1658,7 +1657,7 @@ namespace SELDELIA
             }
             else if (tabCon.SelectedIndex == 4)
             {
-                geParamList_Click(sender, e);
+                getParamList_Click(sender, e);
             }
             else if (tabCon.SelectedIndex == 5)
             {
@@ -1683,7 +1682,7 @@ namespace SELDELIA
 
         }
 
-        private void geParamList_Click(object sender, RoutedEventArgs e)
+        private void getParamList_Click(object sender, RoutedEventArgs e)
         {
             ShowAwait(Key("message.loading"));
 
@@ -1782,10 +1781,10 @@ namespace SELDELIA
             customTextBox = sender as MetroTextBox;
             string id = customTextBox.Tag.ToString();
             customAntparam = SELDELIA.Util.DBService.getParamDic(id, curAntId);
-            string code054 = paramCodeValue(customAntparam.SetOID, customTextBox.Text);
+            string setCode = paramCodeValue(customAntparam.SetOID, customTextBox.Text);
 
 
-            byte[] buf = UDPUtil.Crc16Msg(UDPUtil.getHexBytes(code054));
+            byte[] buf = UDPUtil.Crc16Msg(UDPUtil.getHexBytes(setCode));
             string hex = UDPUtil.getBufHexStr(buf);
 
             isCustomSend = true;
@@ -1799,9 +1798,9 @@ namespace SELDELIA
             customTextBox = sender as MetroTextBox;
             string id = customTextBox.Tag.ToString();
             customAntparam = SELDELIA.Util.DBService.getParamDic(id, curAntId);
-            string code053 = customAntparam.GetOID;
+            string getCode = customAntparam.GetOID;
             
-            byte[] buf = UDPUtil.Crc16Msg(UDPUtil.getHexBytes(code053));
+            byte[] buf = UDPUtil.Crc16Msg(UDPUtil.getHexBytes(getCode));
             string hex = UDPUtil.getBufHexStr(buf);
 
             isCustomSend = true;
@@ -1823,12 +1822,10 @@ namespace SELDELIA
                 string value = message.Substring(22, valueLen * 2);
                 if (controlLength.Equals("04") && (instruct.Equals("09") || instruct.Equals("0A")))
                 {
-                    string use56 = value.Substring(0, 2);
-                    int userNum = int.Parse(use56, System.Globalization.NumberStyles.HexNumber);
-                    if (userNum > 0)
+                    int registerLen = int.Parse(value.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
+                    if (registerLen > 0)
                     {
-                        string use54 = value.Substring(2, 4);
-                        valueLen = userNum - 3;
+                        valueLen = registerLen - 3;
                         value = value.Substring(6, valueLen * 2);
                         paramValue(valueLen, value);
                        
@@ -1872,10 +1869,8 @@ namespace SELDELIA
             string prefix = message.Substring(0, 20);
             if (controlLength.Equals("04") && (instruct.Equals("09") || instruct.Equals("0A")))
             {
-                string use56 = valueDef.Substring(0, 2);
-                valueLen = int.Parse(use56, System.Globalization.NumberStyles.HexNumber);
+                valueLen = int.Parse(valueDef.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
                 valueLen -= 3;
-                string use54 = valueDef.Substring(2, 4);
                 prefix = message.Substring(0, 26);
             }
 
@@ -1950,7 +1945,7 @@ namespace SELDELIA
         private void Window_Closing(object sender, CancelEventArgs e)
         {
             SELDELIA.Util.DBService.recordLog(curAntId, Key("exit"), Key("exitsuccess"), Key("success"));
-            CloseUdpCliend();
+            CloseUdpClient();
         }
 
         /// <summary>
@@ -2055,7 +2050,7 @@ namespace SELDELIA
         /// <summary>
         /// 禁止报警周期输入数字以外的
         /// </summary>
-        private void alarmCycleSe_KeyDown(object sender, KeyEventArgs e)
+        private void alarmCycleSet_KeyDown(object sender, KeyEventArgs e)
         {
             TextBox textBox = sender as TextBox;
 

@@ -124,11 +124,11 @@ namespace SELDELIA.Util
         private static string GetAddressIP()
         {
             string AddressIP = string.Empty;
-            foreach (IPAddress _IPAddress in Dns.GetHostEntry(Dns.GetHostName()).AddressList)
+            foreach (IPAddress ipAddress in Dns.GetHostEntry(Dns.GetHostName()).AddressList)
             {
-                if (_IPAddress.AddressFamily.ToString() == "InterNetwork")
+                if (ipAddress.AddressFamily.ToString() == "InterNetwork")
                 {
-                    AddressIP = _IPAddress.ToString();
+                    AddressIP = ipAddress.ToString();
                 }
             }
             return AddressIP;
@@ -272,10 +272,10 @@ namespace SELDELIA.Util
 
         }
 
-        internal static void saveParamDic(bool idAdd, string paramId, string paramName, string rwType, string getOID, string setOID, string paramType, string getRule, string setRule)
+        internal static void saveParamDic(bool isAdd, string paramId, string paramName, string rwType, string getOID, string setOID, string paramType, string getRule, string setRule)
         {
             //新增
-            if (idAdd)
+            if (isAdd)
             {
                 DbSqlite.ExecuteNonQuery(
                     "INSERT INTO PARAM_DIC(PARAM_NAME, RWTYPE, GETOID, SETOID, PARAM_TYPE, GET_RULE, SET_RULE, CTIME) VALUES('" + Esc(paramName) + "', '" + Esc(rwType) + "', '" + Esc(getOID) + "', '" + Esc(setOID) + "', '" + Esc(paramType) + "', '" + Esc(getRule) + "',  '" + Esc(setRule) + "', '" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "')"
@@ -319,7 +319,7 @@ namespace SELDELIA.Util
                     );
         }
 
-        internal static void getParamDicList(ObservableCollection<AntParam> OperaLogList, string seriaNum, string search)
+        internal static void getParamDicList(ObservableCollection<AntParam> antParamList, string seriaNum, string search)
         {
             //去指定序列号的天线参数列表
             string selectStr = "SELECT p.PARAMID, p.PARAM_NAME, p.GETOID, p.SETOID, p.PARAM_TYPE, p.GET_RULE, p.SET_RULE, p.CTIME, a.SERIANUM, a.PARAM_VALUE, a.CTIME, p.RWTYPE  from PARAM_DIC p left join ANT_PARAM a on(p.PARAMID=a.PARAMID ";
@@ -352,7 +352,7 @@ namespace SELDELIA.Util
                 ap.ATime = o[10] as string;
                 ap.RwType = o[11] as string;
 
-                OperaLogList.Add(ap);
+                antParamList.Add(ap);
             }
         }
         #endregion
@@ -393,9 +393,9 @@ namespace SELDELIA.Util
         }
 
         //修改轮询时间
-        internal static void updateCycleNum(int lan)
+        internal static void updateCycleNum(int cycleNum)
         {
-            string sqlstr = "UPDATE ANT_SYSTEM SET CYCLE_NUM =" + lan;
+            string sqlstr = "UPDATE ANT_SYSTEM SET CYCLE_NUM =" + cycleNum;
             DbSqlite.ExecuteNonQuery(sqlstr);
         }
 

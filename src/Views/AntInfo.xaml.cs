@@ -33,15 +33,15 @@ namespace SELDELIA.Views
         private ObservableCollection<AntLabel> AntennaList = new ObservableCollection<AntLabel>();
 
         /// <summary>
-        /// idAdd selects the mode: a new tag shows the "Save and Next" button, while an edited tag
+        /// isAdd selects the mode: a new tag shows the "Save and Next" button, while an edited tag
         /// locks its tag id. antList is the caller's collection, used only for the duplicate check.
         /// </summary>
-        public AntInfo(bool contentLoaded, bool idAdd,string tagId,string tagInfo, string id, string tagTime ,ObservableCollection<AntLabel> antList)
+        public AntInfo(bool contentLoaded, bool isAdd,string tagId,string tagInfo, string id, string tagTime ,ObservableCollection<AntLabel> antList)
         {
             this.InitializeComponent();
             this._contentLoaded = contentLoaded;
             this.AntennaList = antList;
-            this.isNew = idAdd;
+            this.isNew = isAdd;
             this.tagId.Text = tagId;
             this.tagInfo.Text = tagInfo;
             this.Id.Text = id;
@@ -73,7 +73,7 @@ namespace SELDELIA.Views
             loadingPane.Visibility = Visibility.Hidden;
         }
 
-        private void save2Info(object sender, RoutedEventArgs e)
+        private void saveAndNextInfo(object sender, RoutedEventArgs e)
         {
             isNext = true;
             saveInfo(sender, e);
@@ -113,25 +113,25 @@ namespace SELDELIA.Views
             // The tag id is inserted as text rather than hex-encoded, left-padded with zeros to 24
             // characters: "1234" becomes 20 zeros followed by "1234". getHexBytes later parses
             // these characters as hex digits.
-            string len1 = tagId.Text;
-            int len2 = 24 - len1.Length;
-            string header1 = "";
-            for (int i = 0; i < len2; i++)
+            string tagIdText = tagId.Text;
+            int padLen = 24 - tagIdText.Length;
+            string tagIdPad = "";
+            for (int i = 0; i < padLen; i++)
             {
-                header1 = header1 + "0";
+                tagIdPad = tagIdPad + "0";
             }
 
-            string data = header1 + len1;
+            string data = tagIdPad + tagIdText;
 
-            string header2 = "";
+            string infoPad = "";
             // The info text is hex-encoded and padded to 40 characters. With the 20-character
             // header this gives 84 hex characters, which is 42 bytes and a 46-byte frame.
             string chIdentify = str2HexStr(tagInfo.Text);
             for (int i = 0; i < 40 - chIdentify.Length; i++)
             {
-                header2 = header2 + "0";
+                infoPad = infoPad + "0";
             }
-            chIdentify = header2 + chIdentify;
+            chIdentify = infoPad + chIdentify;
             string contentHex = headHex + data + chIdentify;
             byte[] send_hex = Crc16Msg(getHexBytes(contentHex));
             String send_hex_str = getBufHexStr(send_hex);

@@ -23,14 +23,14 @@ namespace SELDELIA.Views
  
 
         /// <summary>
-        /// idAdd tells saveParamDic whether to insert a new definition or update the one identified
+        /// isAdd tells saveParamDic whether to insert a new definition or update the one identified
         /// by paramId.
         /// </summary>
-        public ParamDic(bool contentLoaded, bool idAdd, string paramId, string paramName, string rwType, string getOID, string setOID, string paramType, string getRule, string setRule, string cTime)
+        public ParamDic(bool contentLoaded, bool isAdd, string paramId, string paramName, string rwType, string getOID, string setOID, string paramType, string getRule, string setRule, string cTime)
         {
             this.InitializeComponent();
             this._contentLoaded = contentLoaded;
-            this.isNew = idAdd;
+            this.isNew = isAdd;
             this.paramId.Text = paramId;
             this.paramName.Text = paramName;
             this.rwType.Text = rwType;
