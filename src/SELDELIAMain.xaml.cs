@@ -364,36 +364,36 @@ namespace SELDELIA
                             AlarmStatusList[0].AlarmStatus = "Normal";
                             AlarmStatusList[1].AlarmStatus = "Normal";
                             AlarmStatusList[2].AlarmStatus = "Normal";
-                            (this.FindName("EquipmentAlarmIcon") as MetroCanvasGrid).Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush;
-                            (this.FindName("TagFailAlarmIcon") as MetroCanvasGrid).Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush;
-                            (this.FindName("DrycontactAlmIcon") as MetroCanvasGrid).Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush;
+                            EquipmentAlarmIcon.Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush;
+                            TagFailAlarmIcon.Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush;
+                            DrycontactAlmIcon.Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush;
                         }
                         else if ("1000".Equals(alarmcode))
                         {
                             AlarmStatusList[0].AlarmStatus = "Normal";
                             AlarmStatusList[1].AlarmStatus = "Alarm";
                             AlarmStatusList[2].AlarmStatus = "Alarm";
-                            (this.FindName("EquipmentAlarmIcon") as MetroCanvasGrid).Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush;
-                            (this.FindName("TagFailAlarmIcon") as MetroCanvasGrid).Background = new Arthas.Utility.Media.RgbaColor(255, 0, 0, 255).OpaqueSolidColorBrush; ;
-                            (this.FindName("DrycontactAlmIcon") as MetroCanvasGrid).Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush;
+                            EquipmentAlarmIcon.Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush;
+                            TagFailAlarmIcon.Background = new Arthas.Utility.Media.RgbaColor(255, 0, 0, 255).OpaqueSolidColorBrush;
+                            DrycontactAlmIcon.Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush;
                         }
                         else if ("3000".Equals(alarmcode))
                         {
                             AlarmStatusList[0].AlarmStatus = "Normal";
                             AlarmStatusList[1].AlarmStatus = "Alarm";
                             AlarmStatusList[2].AlarmStatus = "Alarm";
-                            (this.FindName("EquipmentAlarmIcon") as MetroCanvasGrid).Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush;
-                            (this.FindName("TagFailAlarmIcon") as MetroCanvasGrid).Background = new Arthas.Utility.Media.RgbaColor(255, 0, 0, 255).OpaqueSolidColorBrush;
-                            (this.FindName("DrycontactAlmIcon") as MetroCanvasGrid).Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush;
+                            EquipmentAlarmIcon.Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush;
+                            TagFailAlarmIcon.Background = new Arthas.Utility.Media.RgbaColor(255, 0, 0, 255).OpaqueSolidColorBrush;
+                            DrycontactAlmIcon.Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush;
                         }
                         else
                         {
                             AlarmStatusList[0].AlarmStatus = "Alarm";
                             AlarmStatusList[1].AlarmStatus = "Normal";
                             AlarmStatusList[2].AlarmStatus = "Normal";
-                            (this.FindName("EquipmentAlarmIcon") as MetroCanvasGrid).Background = new Arthas.Utility.Media.RgbaColor(255, 0, 0, 255).OpaqueSolidColorBrush;
-                            (this.FindName("TagFailAlarmIcon") as MetroCanvasGrid).Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush; ;
-                            (this.FindName("DrycontactAlmIcon") as MetroCanvasGrid).Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush;
+                            EquipmentAlarmIcon.Background = new Arthas.Utility.Media.RgbaColor(255, 0, 0, 255).OpaqueSolidColorBrush;
+                            TagFailAlarmIcon.Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush;
+                            DrycontactAlmIcon.Background = new Arthas.Utility.Media.RgbaColor(0, 255, 0, 255).OpaqueSolidColorBrush;
                         }
                         SELDELIA.Util.DBService.saveAlarm(curAntId, AlarmStatusList);
 
@@ -510,7 +510,7 @@ namespace SELDELIA
                         {
                             string x = message.Substring(28, 2);
                             string y = message.Substring(16, 2);
-                            pollStatus.IsChecked = !x.Equals("00") || !y.Equals("01") ? true : false;
+                            pollStatus.IsChecked = !x.Equals("00") || !y.Equals("01");
                             if (isConnectChecking)
                             {
                                 pollStatus.IsEnabled = true;
@@ -544,7 +544,7 @@ namespace SELDELIA
                         {
                             string x = message.Substring(28, 2);
                             string y = message.Substring(16, 2);
-                            testStatus.IsChecked = !x.Equals("00") || !y.Equals("01") ? true : false;
+                            testStatus.IsChecked = !x.Equals("00") || !y.Equals("01");
                             if (isConnectChecking)
                             {
                                 testStatus.IsEnabled = true;
@@ -827,8 +827,7 @@ namespace SELDELIA
         /// </summary>
         private void getAllAnt()   //线圈 天线
         {
-            string s = "7EFFFFFFFF040001FF0000716F7E";
-            SendMsg(s);
+            SendMsg("7EFFFFFFFF040001FF0000716F7E");
         }
 
         /// <summary>
@@ -1961,8 +1960,6 @@ namespace SELDELIA
         /// </summary>
         private void TextBoxForText_KeyDown(object sender, KeyEventArgs e)
         {
-            TextBox textBox = sender as TextBox;
-
             if (e.Key >= System.Windows.Input.Key.NumPad0 && e.Key <= System.Windows.Input.Key.NumPad9)
             {
                 e.Handled = false;
@@ -2052,8 +2049,6 @@ namespace SELDELIA
         /// </summary>
         private void alarmCycleSet_KeyDown(object sender, KeyEventArgs e)
         {
-            TextBox textBox = sender as TextBox;
-
             if (e.Key >= System.Windows.Input.Key.NumPad0 && e.Key <= System.Windows.Input.Key.NumPad9)
             {
                 e.Handled = false;

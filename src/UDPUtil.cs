@@ -179,9 +179,8 @@ namespace SELDELIA
             byte[] res_power = intToByteArray(power*10, 4);
             // The value bytes are placed in reverse, low byte first, so 250 appears as FA 00 00 00
             // after the fixed header.
-            byte[] set_power = { 0xff, 0xff, 0xff, 0xff, 0x02, 0x00, (byte)0x03, 0xff, 0x04, 0x00,res_power[3], res_power[2], res_power[1], res_power[0] };
-            string set_power_hex = getBufHexStr(Crc16Msg(set_power));
-            return set_power_hex;
+            byte[] set_power = { 0xff, 0xff, 0xff, 0xff, 0x02, 0x00, 0x03, 0xff, 0x04, 0x00,res_power[3], res_power[2], res_power[1], res_power[0] };
+            return getBufHexStr(Crc16Msg(set_power));
         }
 
         /// <summary>
@@ -196,9 +195,8 @@ namespace SELDELIA
             // 32 F7 0D 00.
             int res_freq = Convert.ToInt32(freq * 1000);                                        //设置天线采样的频率
             byte[] res_fre = intToByteArray(res_freq, 4);   //转换为1bytes
-            byte[] set_fre = { 0xff, 0xff, 0xff, 0xff, 0x02, 0x00, (byte)0x05, 0xff, (byte)0x04, 0x00, res_fre[3], res_fre[2], res_fre[1], res_fre[0] };
-            string set_fre_hex = getBufHexStr(Crc16Msg(set_fre));
-            return set_fre_hex;
+            byte[] set_fre = { 0xff, 0xff, 0xff, 0xff, 0x02, 0x00, 0x05, 0xff, 0x04, 0x00, res_fre[3], res_fre[2], res_fre[1], res_fre[0] };
+            return getBufHexStr(Crc16Msg(set_fre));
         }
 
         public static string QueryTime(int datetime)                                             //这个是设置天线的时间
@@ -209,8 +207,7 @@ namespace SELDELIA
             byte[] time = intToByteArray(datetime, 2);
             byte[] query_time = {0xff, 0xff, 0xff, 0xff, 0x04, 0x00, 0x0a, 0xff, 0x05,0x00,0x05,0xb5,0x01, time[1],time[0] };
             //查询当前polling的时间  如果发送5E8C 5E01 00表示新的polling时间设置成功
-            string set_fre_hex = getBufHexStr(Crc16Msg(query_time));
-            return set_fre_hex;
+            return getBufHexStr(Crc16Msg(query_time));
         }
         /// <summary>
         /// 删除前导零位，1：16进制转字符串，其他：保持不变
@@ -231,8 +228,7 @@ namespace SELDELIA
             string s1 = str.Replace("^(0+)", "");
             if (x == 1)
             {
-                string s = hexStr2Str(s1);
-                return s;
+                return hexStr2Str(s1);
             }
             else
             {
@@ -324,8 +320,7 @@ namespace SELDELIA
             // Takes the first two hex bytes and puts the second before the first: "2C01" becomes
             // "012C", which is 300, and "0501" becomes "0105", which is 261.
             string stime4 = sltime.Substring(2, 2) + sltime.Substring(0, 2);
-            string td = int.Parse(stime4, NumberStyles.HexNumber).ToString();
-            return td ?? "";
+            return int.Parse(stime4, NumberStyles.HexNumber).ToString();
 
 
         }
@@ -363,7 +358,7 @@ namespace SELDELIA
             fd = fd / 1000;
             // fd.ToString uses the current culture, so the decimal separator follows the user's
             // regional settings.
-            return fd.ToString() ?? "";
+            return fd.ToString();
         }
 
         /// <summary>
@@ -396,7 +391,7 @@ namespace SELDELIA
             // With the example above, 250 / 10 + 10 = 35. The integer division drops any
             // remainder, so 255 also gives 35.
             pind = pind / 10 + 10;               //设置的时候除以10反给设置对话框，跟设置功率对应
-            return pind.ToString() ?? "";
+            return pind.ToString();
         }
 
         /// <summary>
@@ -445,8 +440,7 @@ namespace SELDELIA
                 int hx = int.Parse(hexs1.Substring(0, 2));
                 if (hx <= 36)
                 {
-                    string hexss = hexStr2Str(hexs1.Substring(40 - hx, hx));
-                    konglist = hexss;
+                    konglist = hexStr2Str(hexs1.Substring(40 - hx, hx));
                 }
             }
             else if (x == 3)
@@ -548,8 +542,7 @@ namespace SELDELIA
         /// <returns></returns>
         public static string GetHostName()
         {
-            String hostName = Dns.GetHostName();   //获取本机名
-            return hostName;
+            return Dns.GetHostName();   //获取本机名
         }
 
         /// <summary>

@@ -386,7 +386,7 @@ namespace SELDELIA.Util
                 object[] o = rs[0] as object[];
                 return int.Parse(o[0].ToString());
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 return 25;
             }
@@ -465,7 +465,7 @@ namespace SELDELIA.Util
         //更新天线基本信息
         internal static void updateAntInfo(string neId, string column, string value)
         {
-            string sqlstr = "UPDATE ANT_INFO SET " + column + " ='" + Esc(value) + "', MTIME ='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where  ANTID = '" + Esc(neId) + "'"; ;
+            string sqlstr = "UPDATE ANT_INFO SET " + column + " ='" + Esc(value) + "', MTIME ='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where  ANTID = '" + Esc(neId) + "'";
             DbSqlite.ExecuteNonQuery(sqlstr);
         }
         #endregion
@@ -479,9 +479,9 @@ namespace SELDELIA.Util
             var rs = DbSqlite.ExecuteQuery("select ALARM_MIB, STATUS from ALARM_INFO where SERIANUM='" + Esc(curAntId) + "'");
             if (rs.Count == 0)
             {
-                alarmList.Add(new Alarm { AlarmId = (alarmList.Count + 1).ToString() ?? "", AlarmMib = "AMS malfunction alarm", AlarmStatus = "Normal" });
-                alarmList.Add(new Alarm { AlarmId = (alarmList.Count + 1).ToString() ?? "", AlarmMib = "Tag detection alert", AlarmStatus = "Normal" });
-                alarmList.Add(new Alarm { AlarmId = (alarmList.Count + 1).ToString() ?? "", AlarmMib = "Tag malfunction alarm", AlarmStatus = "Normal" });
+                alarmList.Add(new Alarm { AlarmId = (alarmList.Count + 1).ToString(), AlarmMib = "AMS malfunction alarm", AlarmStatus = "Normal" });
+                alarmList.Add(new Alarm { AlarmId = (alarmList.Count + 1).ToString(), AlarmMib = "Tag detection alert", AlarmStatus = "Normal" });
+                alarmList.Add(new Alarm { AlarmId = (alarmList.Count + 1).ToString(), AlarmMib = "Tag malfunction alarm", AlarmStatus = "Normal" });
             }
             else
             {

@@ -45,7 +45,7 @@ namespace SELDELIA.Util
                     transaction.Commit();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 Loger.Print("ExecuteNonQuery error," + sql);
             }
@@ -75,7 +75,7 @@ namespace SELDELIA.Util
                     transaction.Commit();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 Loger.Print("ExecuteNonQuery error," + sql);
             }

@@ -91,7 +91,7 @@ namespace SELDELIA.Util
                     {
                         DataGridTextColumn textColumn = column as DataGridTextColumn;
                         if (textColumn != null)
-                            columnsList.Add((textColumn.Binding as System.Windows.Data.Binding).Path.Path.ToString());
+                            columnsList.Add((textColumn.Binding as System.Windows.Data.Binding).Path.Path);
                     }
                 }
 
