@@ -70,61 +70,54 @@ namespace SELDELIA.Util
         public static string ExportDataGrid(bool withHeaders, System.Windows.Controls.DataGrid grid, String[] headerArr, bool dataBind)
         {
             // No Items Found - Nothing to Export
-            try
+            StringBuilder dataToExport = new StringBuilder();
+            IList gridRecords = grid.ItemsSource as IList;
+            if (gridRecords == null)
+                return "";
+            List<string> headerList = new List<string>();
+            List<string> columnsList = new List<string>();
+
+            foreach (string item in headerArr)
             {
-                StringBuilder dataToExport = new StringBuilder();
-                IList gridRecords = grid.ItemsSource as IList;
-                if (gridRecords == null)
-                    return "";
-                List<string> headerList = new List<string>();
-                List<string> columnsList = new List<string>();
+                headerList.Add(UDPUtil.Key(item));
+            }
 
-                foreach (string item in headerArr)
+            // Columns to Export
+            foreach (var column in grid.Columns)
+            {
+                if (column is DataGridTextColumn)
                 {
-                    headerList.Add(UDPUtil.Key(item));
+                    DataGridTextColumn textColumn = column as DataGridTextColumn;
+                    if (textColumn != null)
+                        columnsList.Add((textColumn.Binding as System.Windows.Data.Binding).Path.Path);
                 }
+            }
 
-                // Columns to Export
-                foreach (var column in grid.Columns)
+            // Write Column Headers
+            dataToExport.Append(string.Join("\t", headerList.ToArray())).Append("\r\n");
+
+            // Write each Record
+            foreach (object gridRecord in gridRecords)
+            {
+                List<string> dataRowList = new List<string>();
+                // Columns
+                foreach (string column in columnsList)
                 {
-                    if (column is DataGridTextColumn)
+                    String tempValue = GetProperty(gridRecord, column).ToString();
+
+                    if (tempValue != null)
                     {
-                        DataGridTextColumn textColumn = column as DataGridTextColumn;
-                        if (textColumn != null)
-                            columnsList.Add((textColumn.Binding as System.Windows.Data.Binding).Path.Path);
+                        dataRowList.Add(FormatCsvField(tempValue));
+                    }
+                    else
+                    {
+                        dataRowList.Add("\t");
                     }
                 }
 
-                // Write Column Headers
-                dataToExport.Append(string.Join("\t", headerList.ToArray())).Append("\r\n");
-
-                // Write each Record
-                foreach (object gridRecord in gridRecords)
-                {
-                    List<string> dataRowList = new List<string>();
-                    // Columns
-                    foreach (string column in columnsList)
-                    {
-                        String tempValue = GetProperty(gridRecord, column).ToString();
-
-                        if (tempValue != null)
-                        {
-                            dataRowList.Add(FormatCsvField(tempValue));
-                        }
-                        else
-                        {
-                            dataRowList.Add("\t");
-                        }
-                    }
-
-                    dataToExport.Append(string.Join("\t", dataRowList.ToArray())).Append("\r\n");
-                }
-                return dataToExport.ToString();
+                dataToExport.Append(string.Join("\t", dataRowList.ToArray())).Append("\r\n");
             }
-            catch (Exception)
-            {
-                throw;
-            }
+            return dataToExport.ToString();
         }
 
         public static string FormatCsvField(string data)
