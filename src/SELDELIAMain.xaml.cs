@@ -1488,10 +1488,11 @@ namespace SELDELIA
                 Filter = "DB Files (*.dll)|*.dll|All files (*.*)|*.*",
                 FilterIndex = 1
             };
-            if (of.ShowDialog() == true && !string.Equals(System.IO.Path.GetFullPath(of.FileName), System.IO.Path.GetFullPath(Environment.CurrentDirectory + "/data.dll"), StringComparison.OrdinalIgnoreCase))
+            string dbFile = Environment.CurrentDirectory + "/data.dll";
+            if (of.ShowDialog() == true && !string.Equals(System.IO.Path.GetFullPath(of.FileName), System.IO.Path.GetFullPath(dbFile), StringComparison.OrdinalIgnoreCase))
             {
                 DbSqlite.DeleteDatabase("data.dll");
-                System.IO.File.Copy(of.FileName, Environment.CurrentDirectory + "/data.dll");
+                System.IO.File.Copy(of.FileName, dbFile);
                 DBService.initTables(false);
                 DBService.getAlarms(curAntId, AlarmStatusList);
                 DBService.getTags(curAntId, AntennaList);
